@@ -205,6 +205,7 @@ public class GameManager : MonoBehaviour
         ControlsExcavator.SetActive(true);
         GameObject.Find("Car Camera Rig").GetComponent<AutoCam>().SetTarget(PlayerExcavator.transform.FindChild("CamTarget"));
         ResetControls();
+        Invoke("LateActivatorExcavator", 0.5f);
     }
 
     public void ActivateTruck()

@@ -1,0 +1,8 @@
+using UnityEngine;
+// The player's progress, kept in PlayerPrefs so that it outlasts scene loads.
+public class Preferences {
+	public static readonly Preferences Instance = new Preferences ();
+	public int Level { get { return PlayerPrefs.GetInt ("Level", 1); } set { PlayerPrefs.SetInt ("Level", value); } }
+	public int LevelUnlock { get { return PlayerPrefs.GetInt ("LevelUnlock", 1); } set { PlayerPrefs.SetInt ("LevelUnlock", value); } }
+	public int RateUs { get { return PlayerPrefs.GetInt ("RateUs"); } set { PlayerPrefs.SetInt ("RateUs", value); } }
+}

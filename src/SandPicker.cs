@@ -1,0 +1,4 @@
+using UnityEngine;
+public class SandPicker : MonoBehaviour {
+	public static int pickingCount;
+}
