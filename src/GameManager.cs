@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
                 pmover.SetActive(true);
                 pmixer.GetComponent<TruckControl>().enabled = false;
                 pmixer.rigidbody.isKinematic = true;
-                GameObject.Find("Car Camera Rig").GetComponent<AutoCam>().SetTarget(PlayerExcavator.transform.FindChild("CamTarget"));
+                GameObject.Find("Car Camera Rig").GetComponent<AutoCam>().SetTarget(PlayerMover.transform.FindChild("CamTarget"));
                 break;
 
             case 4:
@@ -156,6 +156,7 @@ public class GameManager : MonoBehaviour
         timer--;
         if (timer < 0)
         {
+            CancelInvoke("timer");
             GameOver();
         }
         else
@@ -247,6 +248,8 @@ public class GameManager : MonoBehaviour
     void LateActivatorTruck()
     {
         ControlsExcavator.SetActive(false);
+        PlayerExcavator.GetComponent<CarUserControl>().enabled = false;
+        ControlsTruck.SetActive(true);
         PlayerTruck.GetComponent<CarUserControl>().enabled = true;
         PlayerTruck.rigidbody.drag = 0.7f;
     }
@@ -307,6 +310,7 @@ public class GameManager : MonoBehaviour
         Debug.Log("Level Finished");
         animationCanvas.Play("levelCompleteAnim");
         StartCoroutine("setTimeScale", 2.0f);
+        CancelInvoke("timer");
 
         GameObject.Find("btnPaused").SetActive(false);
 

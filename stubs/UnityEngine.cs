@@ -74,6 +74,7 @@ namespace UnityEngine {
 		public void Invoke (string m, float t) { InvokeRepeating (m, t, 0); }
 		public void InvokeRepeating (string m, float t, float r) { timers.Add (new Timer { b = this, m = m, due = Time.time + t, repeat = r }); }
 		public void StartCoroutine (string m, object v) { Step (new Timer { b = this, co = (IEnumerator) Call (m, v) }); }
+		public void CancelInvoke (string m) { timers.RemoveAll (t => t.b == this && t.co == null && t.m == m); }
 		public void StopAllCoroutines () { timers.RemoveAll (t => t.b == this && t.co != null); }
 	}
 	public class WaitForSeconds { public float seconds; public WaitForSeconds (float s) { seconds = s; } }

@@ -89,7 +89,7 @@ public class GameTests {
 				("_1", "150", "PlayerExcavator", "PlayerTruck", "mud1"),
 				("_1a", "150", "PlayerTruck", "mud2", "storyTeller"),
 				("_2", "170", "PlayerTruck", "mud3", "PlayerPainter"),
-				("_3", "250", "PlayerExcavator", "PlayerMover", "PlayerTruck"),
+				("_3", "250", "PlayerMover", "PlayerMover", "PlayerTruck"),
 				("_4", "150", "PlayerMixer", "PlayerMixer", "PlayerRolar"),
 				("_5", "150", "PlayerRolar", "PlayerRolar", "PlayerMixer") }) {
 			Program.Boot ();
@@ -147,7 +147,7 @@ public class GameTests {
 		Assert.Equal (0.5f, pedal.value);
 		Assert.False (Driven ("PlayerTruck"));
 		Do ("wait 0.5");
-		Assert.True (Driven ("PlayerTruck") && !On ("ControlsExcavator"));
+		Assert.True (Driven ("PlayerTruck") && !Driven ("PlayerExcavator") && On ("ControlsTruck") && !On ("ControlsExcavator"));
 		Assert.Equal (0.7f, Program.Find ("PlayerTruck").rigidbody.drag);
 		pedal.value = 0.1f;
 		Do ("click Excavator", "wait 0.5");
