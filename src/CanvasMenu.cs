@@ -15,8 +15,7 @@ public class CanvasMenu : MonoBehaviour {
 		// previous scene left set.
 		Time.timeScale=1;
 		AudioListener.pause = false;
-        // -1 keeps the screen from dimming while the menu is shown.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		if (!PlayerPrefsX.GetBool ("cts_unlock_remove_ads")) {
 			GSSdk.Instance.ShowBanner ();
 			GSSdk.Instance.ShowSequence (ADSequences.AdSequenceMainMenu);

@@ -93,6 +93,7 @@ namespace UnityEngine {
 	public static class Time { public static float timeScale = 1; public static double time; }
 	public static class AudioListener { public static bool pause; }
 	public static class Screen { public static int sleepTimeout; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 	public static class Debug { public static void Log (object m) { Console.Error.WriteLine (m); } }
 	public static class PlayerPrefs {
 		internal static Dictionary<string, int> ints = new Dictionary<string, int> ();
