@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour
     {
         // The displayed text is the only countdown state. From "150" it shows 149, 148 and so on,
         // and GameOver runs on the tick after "0" is shown.
-        int timer = int.Parse(txtTimer.text.ToString());
+        int timer = int.Parse(txtTimer.text);
         timer--;
         if (timer < 0)
         {
@@ -304,7 +304,6 @@ public class GameManager : MonoBehaviour
             btnNext.SetActive(false);
         }
             successfulyPlaced++;
-            int unlock = Preferences.Instance.LevelUnlock;
         Debug.Log("receiving lvl complete");
 
         Debug.Log("Level Finished");
@@ -317,7 +316,7 @@ public class GameManager : MonoBehaviour
 
         // Unlocking happens only when the highest unlocked level is beaten. With LevelUnlock 3,
         // finishing level 3 makes it 4, and replaying level 2 changes nothing.
-        if (Preferences.Instance.Level == unlock && Preferences.Instance.Level < 6)
+        if (Preferences.Instance.Level == Preferences.Instance.LevelUnlock && Preferences.Instance.Level < 6)
         {
             Preferences.Instance.LevelUnlock++;
         }
